@@ -10,8 +10,8 @@ namespace Tasks
         {
             Coordinate result = new Coordinate
             {
-                X = map.Road[map.CurrentPathNode].Tile_X * map.Tile_Height,
-                Y = map.Road[map.CurrentPathNode].Tile_Y * map.Tile_Width
+                X = map.Road[map.CurrentPathNode].Tile_X * map.Tile_Width,
+                Y = map.Road[map.CurrentPathNode].Tile_Y * map.Tile_Height
             };
             result.X += map.Tile_Width / 2f;
             result.Y += map.Tile_Height / 2f;
@@ -29,8 +29,8 @@ namespace Tasks
             {
                 float dist = brain.Distance(CarId,new Coordinate
                 {
-                    X = pathNode.Tile_X * map.Tile_Height,
-                    Y = pathNode.Tile_Y * map.Tile_Width
+                    X = pathNode.Tile_X * map.Tile_Width,
+                    Y = pathNode.Tile_Y * map.Tile_Height
                 });
                 if (dist < min)
                 {
