@@ -57,7 +57,7 @@ namespace Tasks
         {
             try
             {
-                return Reader.ReadLine();
+                return Reader.ReadLine() ?? throw new IOException("Server closed the connection");
             }
             catch (Exception)
             {
