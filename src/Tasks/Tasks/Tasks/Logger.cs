@@ -11,8 +11,8 @@ namespace Tasks
     {
         public enum LogType
         {
-            ERROR = ConsoleColor.Red,
-            INFO = ConsoleColor.White
+            ERROR = (int)ConsoleColor.Red,
+            INFO = (int)ConsoleColor.White
         }
 
         private readonly Stopwatch clock = new Stopwatch();
