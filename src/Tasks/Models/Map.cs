@@ -165,10 +165,10 @@ namespace Tasks.Models
 
                         Closed.Add(Current);
                         //Prepare for next loop, retrieve shortest path until now
-                        Path XXX = Open.FirstOrDefault(x => x.Tile_X == Current.Tile_X && x.Tile_Y == Current.Tile_Y);
+                        Path currentInOpen = Open.FirstOrDefault(x => x.Tile_X == Current.Tile_X && x.Tile_Y == Current.Tile_Y);
 
                         //Remove Line from Open
-                        Open.Remove(XXX);
+                        Open.Remove(currentInOpen);
 
                         // Fetch the minimum distance of all elements in Open
                         if (Open.Count != 0)
