@@ -80,9 +80,9 @@ namespace Tasks
             if (verbose) Log(LogType.INFO,"Sending string command", command);
         }
 
-        public void SendCommand(int command, Boolean silent = false)
+        public void SendCommand(int command, Boolean verbose = false)
         {
-            SendCommand(command + "\n", silent);
+            SendCommand(command + "\n", verbose);
         }
     }
 }
