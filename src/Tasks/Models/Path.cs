@@ -39,12 +39,11 @@ namespace Tasks.Models
         /// <returns></returns>
         public Path Up()
         {
-            Path up = new Path
+            return new Path
             {
                 Tile_X = Tile_X,
                 Tile_Y = Tile_Y-1
             };
-            return up;
         }
         /// <summary>
         /// Returns a new path being below our own
@@ -52,12 +51,11 @@ namespace Tasks.Models
         /// <returns></returns>
         public Path Down()
         {
-            Path below = new Path
+            return new Path
             {
                 Tile_X = Tile_X,
                 Tile_Y = Tile_Y + 1
             };
-            return below;
         }
         /// <summary>
         /// Returns a new path being left to our own
@@ -65,12 +63,11 @@ namespace Tasks.Models
         /// <returns></returns>
         public Path Left()
         {
-            Path left = new Path
+            return new Path
             {
                 Tile_X = Tile_X - 1,
                 Tile_Y = Tile_Y
             };
-            return left;
         }
         /// <summary>
         /// Returns a new path being right to our own
@@ -78,12 +75,11 @@ namespace Tasks.Models
         /// <returns></returns>
         public Path Right()
         {
-            Path right = new Path
+            return new Path
             {
                 Tile_X = Tile_X + 1,
                 Tile_Y = Tile_Y
             };
-            return right;
         }
     }
 }
